@@ -40,7 +40,7 @@ namespace MediaResCatcher2018
                 return;
             }
             working = true;
-            Excute();
+            Execute();
         }
 
         public void AddPooledRes(Resource res)
@@ -57,7 +57,7 @@ namespace MediaResCatcher2018
             }
         }
 
-        private void Excute()
+        private void Execute()
         {
             new Thread(new ThreadStart(() => 
             {
