@@ -3,8 +3,8 @@ using System.Windows.Forms;
 namespace MediaResCatcher2018
 {
     /// <summary>
-    /// The main window. Creating it starts the storage worker, so Runtime.savor is set from the
-    /// moment the window exists.
+    /// The main window. Creating it starts the storage worker, so Runtime.storage is set from
+    /// the moment the window exists.
     /// </summary>
     public class Form1 : Form
     {
@@ -12,8 +12,8 @@ namespace MediaResCatcher2018
 
         public Form1()
         {
-            Runtime.savor = new Storage();
-            Runtime.savor.Start();
+            Runtime.storage = new Storage();
+            Runtime.storage.Start();
         }
     }
 }

@@ -15,7 +15,7 @@ namespace MediaResCatcher2018
         /// <summary>
         /// Stays null until something assigns it; readers must not use it before then.
         /// </summary>
-        public static Storage savor = null;
+        public static Storage storage = null;
 
         public static int currentColumnIndex = -1;
 

@@ -8,7 +8,7 @@ using Xunit;
 namespace MediaResCatcher2018.Tests
 {
     /// <summary>
-    /// The storage worker's jobs, as the program joins them: Form1 starts Runtime.savor and
+    /// The storage worker's jobs, as the program joins them: Form1 starts Runtime.storage and
     /// Form1.Catcher keeps the records. One class, since the tests share Runtime's static fields.
     /// </summary>
     public class StorageTests
@@ -35,17 +35,17 @@ namespace MediaResCatcher2018.Tests
             Resource marker = Make("刷");
             List<Resource> seen = new List<Resource>();
             Storage.SaveEventHandle handler = (sender, e) => { lock (seen) seen.Add(e.Resource); };
-            Runtime.savor.SaveEvent += handler;
+            Runtime.storage.SaveEvent += handler;
             foreach (Resource res in queued)
             {
-                Runtime.savor.AddPooledRes(res);
+                Runtime.storage.AddPooledRes(res);
             }
-            Runtime.savor.AddPooledRes(marker);
+            Runtime.storage.AddPooledRes(marker);
             for (DateTime end = DateTime.Now.AddSeconds(5); !seen.Contains(marker) && DateTime.Now < end; Thread.Sleep(10))
             {
                 Application.DoEvents();
             }
-            Runtime.savor.SaveEvent -= handler;
+            Runtime.storage.SaveEvent -= handler;
             Assert.True(seen.Remove(marker), "no SaveEvent came");
             return seen;
         }
@@ -97,10 +97,10 @@ namespace MediaResCatcher2018.Tests
             Form1.Catcher.Save(direct);
 
             Assert.Equal(new[] { queued }, Work(queued));
-            Runtime.savor.delete(direct);
+            Runtime.storage.delete(direct);
             Assert.Equal("删", direct.GetValue(Status, true));
             // The queued one is gone too, so deleting it again fails.
-            Runtime.savor.delete(queued);
+            Runtime.storage.delete(queued);
             Assert.StartsWith("错误:", (string)queued.GetValue(Status, true));
         }
 
