@@ -59,7 +59,7 @@ namespace MediaResCatcher2018
 
         private void Execute()
         {
-            new Thread(new ThreadStart(() => 
+            new Thread(() =>
             {
                 while (ListQueue.Count > 0)
                 {
@@ -111,7 +111,7 @@ namespace MediaResCatcher2018
                 }
                 // Cleared after the queue is empty so the next tick can start a new pass.
                 working = false;
-            })).Start();
+            }).Start();
         }
 
         private void save(Resource res)
