@@ -93,7 +93,7 @@ namespace MediaResCatcher2018
                     }
                     else if (status == "刷")
                     {
-                        //refresh brower
+                        //refresh browser
                         SaveEvent?.Invoke(this, new Events.SaveEventArgs(res));
                     }
                     else if (status == "存")
